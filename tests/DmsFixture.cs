@@ -10,12 +10,15 @@ namespace Tests {
         public readonly DmsServer Server;
         public readonly string Uri;
 
-        public DmsFixture() {
+        public DmsFixture() : this(new[] { "Feature_106" }) {
+        }
+
+        internal DmsFixture(string[] features) {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Server = new DmsServer(port, new[] { "good-key" }, new[] { "Feature_106" }, "9.2.1");
+            Server = new DmsServer(port, new[] { "good-key" }, features, "9.2.1");
             Server.Start();
             Uri = "http://127.0.0.1:" + port;
         }
