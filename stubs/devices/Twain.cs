@@ -1,0 +1,23 @@
+// Stand-in for the TWAIN data source manager and its source dialog, which can't be had here:
+// selecting picks the one stand-in TWAIN source.
+using System;
+
+namespace com.solvivo.twain {
+    public class Twain {
+        private IntPtr owner;
+        private string currentName = "";
+
+        public void Init(IntPtr handle) {
+            owner = handle;
+        }
+
+        public void Select() {
+            if (owner != IntPtr.Zero)
+                currentName = "Stand-in TWAIN source";
+        }
+
+        public string GetCurrentName() {
+            return currentName;
+        }
+    }
+}

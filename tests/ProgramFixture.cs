@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests {
+    /// <summary>
+    /// The program's tests share one thread of windows and a fresh configuration folder
+    /// (solvivo.xml and the user settings), and the DMS stand-in.
+    /// </summary>
+    public class ProgramFixture : DmsFixture {
+        public ProgramFixture() {
+            string home = Path.Combine(Path.GetTempPath(), "pelrolix-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, "config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, "data"));
+        }
+
+        /// <summary>
+        /// Runs the action and closes each message box it opens, returning their texts.
+        /// </summary>
+        public static List<string> Boxes(Action action) {
+            List<string> boxes = new List<string>();
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) => {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) {
+                    boxes.Add(box.Text + "|" + box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                    box.Close();
+                }
+            };
+            timer.Start();
+            try {
+                action();
+            } finally {
+                timer.Dispose();
+            }
+            return boxes;
+        }
+
+        public static T Field<T>(object o, string name) {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        public static void Click(object form, string button) {
+            Field<Button>(form, button).PerformClick();
+        }
+    }
+
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<ProgramFixture> {
+    }
+}
