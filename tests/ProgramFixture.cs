@@ -39,6 +39,31 @@ namespace Tests {
             return boxes;
         }
 
+        /// <summary>
+        /// Runs open, drives the first visible window of type T that it shows (drive must close a
+        /// modal one) and closes each message box, returning their texts.
+        /// </summary>
+        public static List<string> Drive<T>(Action open, Action<T> drive) where T : Form {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) => {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null)
+                    return;
+                timer.Stop();
+                drive(form);
+            };
+            timer.Start();
+            try {
+                return Boxes(() => {
+                    open();
+                    while (timer.Enabled)
+                        Application.DoEvents();
+                });
+            } finally {
+                timer.Dispose();
+            }
+        }
+
         public static T Field<T>(object o, string name) {
             return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
