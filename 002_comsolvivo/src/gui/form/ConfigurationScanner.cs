@@ -805,9 +805,10 @@ namespace com.solvivo.gui.form {
             comboBoxSource.SelectedValue = Properties.Settings.Default.source;
             comboBoxPage.SelectedValue = Properties.Settings.Default.pageSize;
             comboBoxScale.SelectedValue = Properties.Settings.Default.scale;
-            // The saved resolution is put in the combo first so the refresh below starts from it.
+            // The combo is emptied first so the refresh below starts from the saved resolution
+            // (under Mono, selecting a value the list lacks selects its first entry instead).
             // The refresh then snaps it to the closest value the selected WIA device supports.
-            comboBoxResolution.SelectedValue = Properties.Settings.Default.resolution;
+            comboBoxResolution.DataSource = null;
             comboBoxResolutionRefresh();
 
             comboBoxImageFormat.SelectedItem = Properties.Settings.Default.imageFormat;
