@@ -4,16 +4,13 @@ using System;
 
 namespace com.solvivo.twain {
     public class Twain {
-        private IntPtr owner;
         private string currentName = "";
 
         public void Init(IntPtr handle) {
-            owner = handle;
         }
 
         public void Select() {
-            if (owner != IntPtr.Zero)
-                currentName = "Stand-in TWAIN source";
+            currentName = "Stand-in TWAIN source";
         }
 
         public string GetCurrentName() {
