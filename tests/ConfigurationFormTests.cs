@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using com.solvivo.gui;
@@ -54,7 +55,7 @@ namespace Tests {
         public void AcceptSavesTheConfigurationAndAppliesTheLanguage() {
             Assert.Empty(Dialog(dms.Uri + "/", "good-key", "buttonAccept", 1));
             ConfigXML saved = Saved();
-            Assert.Equal(new object[] { dms.Uri + "/", "good-key", "esES", "esES", "2", true },
+            Assert.Equal(new object[] { dms.Uri + "/", "good-key", "enGB", "esES", "2", true },
                 new object[] { saved.getHost(), saved.getApiKey(), saved.getLanguage(), saved.PelroLixLanguage, saved.getVersion(), saved.getAddMetadata() });
             string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SolviVo", "SolviVo Scanner", "solvivo.xml");
             Assert.DoesNotContain("good-key", File.ReadAllText(file));
@@ -66,6 +67,34 @@ namespace Tests {
                 f.Hide();
             });
             Assert.Equal("good-key Configuración del DMS", shown);
+        }
+
+        [Fact]
+        public void EnterInTheLanguageBoxKeepsTheChosenLanguage() {
+            Assert.Empty(Drive<ConfigurationForm>(() => Click(main, "buttonConfiguration"), f => {
+                ComboBox language = Field<ComboBox>(f, "languageComboBox");
+                language.SelectedIndex = 1;
+                Message enter = Message.Create(language.Handle, 0x0102 /* WM_CHAR */, (IntPtr)13, IntPtr.Zero);
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(language, new object[] { enter });
+                Field<TextBox>(f, "textBoxApiKey").Text = "good-key";
+                Click(f, "buttonAccept");
+            }));
+            Assert.Equal("esES", Saved().PelroLixLanguage);
+        }
+
+        [Fact]
+        public void AMalformedSavedKeyShowsAnEmptyKey() {
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SolviVo", "SolviVo Scanner", "solvivo.xml");
+            File.WriteAllText(file, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(file), "<apikey>.*</apikey>", "<apikey>not-base64!</apikey>"));
+            string shown = null;
+            using (MainForm reopened = new MainForm()) {
+                reopened.Show();
+                Drive<ConfigurationForm>(() => Click(reopened, "buttonConfiguration"), f => {
+                    shown = Field<TextBox>(f, "textBoxApiKey").Text;
+                    f.Hide();
+                });
+            }
+            Assert.Equal("", shown);
         }
 
         [Fact]
@@ -103,6 +132,10 @@ namespace Tests {
             DictionaryHelper dictionary = MainForm.LoadDictionary("enGB");
             Assert.Equal("Host", dictionary.getTranslation("form.configuration.host"));
             Assert.Equal("no.such.key", dictionary.getTranslation("no.such.key"));
+            string twice = Path.GetTempFileName();
+            File.WriteAllLines(twice, new[] { "form.configuration.host=Host", "form.configuration.host=Server" });
+            Assert.Equal("Server", new DictionaryHelper(twice, Encoding.UTF8).getTranslation("form.configuration.host"));
+            File.Delete(twice);
         }
     }
 }

@@ -21,9 +21,10 @@ namespace com.solvivo.util
                 byte[] DataToDecrypt = Convert.FromBase64String(Message);
                 Results = TDESAlgorithm.CreateDecryptor().TransformFinalBlock(DataToDecrypt, 0, DataToDecrypt.Length);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return e.StackTrace;
+                // Malformed text or a wrong passphrase: null, so no error text passes for the message.
+                return null;
             }
             finally
             {

@@ -66,7 +66,7 @@ namespace com.solvivo.util
                 if (!line.StartsWith("#") && line.Contains("="))
                 {
                     string[] parts = line.Split(new char[] { '=' }, 2);
-                    dictionary.Add(parts[0], parts[1]);
+                    dictionary[parts[0]] = parts[1];
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace com.solvivo.util
                 if (!line.StartsWith("#") && line.Contains("="))
                 {
                     string[] parts = line.Split(new char[] { '=' }, 2);
-                    dictionary.Add(parts[0], parts[1]);
+                    dictionary[parts[0]] = parts[1];
                 }
             }
         }

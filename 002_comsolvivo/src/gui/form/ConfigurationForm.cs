@@ -206,12 +206,13 @@ namespace com.solvivo.gui.form {
 				configBean.Host = this.textBoxHost.Text;
 				configBean.ApiKey = this.textBoxApiKey.Text;
 				// ValueMember is "Value", so this is the language key of the selected item, or
-				// null when nothing is selected.
+				// null when nothing is selected. It goes to the field that LoadConfigValues showed;
+				// the other keeps its saved value.
 				string key = (string)languageComboBox.SelectedValue;
-				configBean.Language = key;
+				configBean.Language = ldScanner ? this.configBean.Language : key;
 				// Carries the version read when the form loaded, or 0 if no load path has run.
 				configBean.Version = version;
-				configBean.LDScannerLanguage = key;
+				configBean.LDScannerLanguage = ldScanner ? key : this.configBean.LDScannerLanguage;
 				return configBean;
 			}
 		}
@@ -297,6 +298,7 @@ namespace com.solvivo.gui.form {
 			// 
 			// languageComboBox
 			// 
+			this.languageComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.languageComboBox.FormattingEnabled = true;
 			this.languageComboBox.Location = new System.Drawing.Point(3, 5);
 			this.languageComboBox.Name = "languageComboBox";
