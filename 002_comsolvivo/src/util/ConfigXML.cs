@@ -120,52 +120,58 @@ namespace com.solvivo.util
             xmlReader.WhitespaceHandling = WhitespaceHandling.None;
             xmlReader.DtdProcessing = DtdProcessing.Prohibit;
 
-            while (xmlReader.Read())
+            try
             {
-                switch (xmlReader.NodeType)
+                while (xmlReader.Read())
                 {
-                    case XmlNodeType.Element:
-                        if (xmlReader.Name.ToLower().Equals(XML_TAG_HOST))
-                        {
-                            if (xmlReader.Read())
-                                host = xmlReader.Value;
-                        }
-                        else if (xmlReader.Name.ToLower().Equals(XML_TAG_APIKEY))
-                        {
-                            if (xmlReader.Read())
-                                apiKey = Crypt.DecryptString(xmlReader.Value, SOLVIVO_ENCRYPT_PASSWORD);
-                        }
-                        else if (xmlReader.Name.ToLower().Equals(XML_TAG_VERSION))
-                        {
-                            if (xmlReader.Read())
-                                version = xmlReader.Value;
-                        }
-                        else if (xmlReader.Name.ToLower().Equals(XML_TAG_LANGUAGE))
-                        {
-                            if (xmlReader.Read())
-                                language = xmlReader.Value;
-                        }
-                        else if (xmlReader.Name.ToLower().Equals(XML_TAG_ADD_METADATA))
-                        {
-                            if (xmlReader.Read())
-                                addMetadata = Boolean.Parse(xmlReader.Value);
-                        }
-                        else if (xmlReader.Name.ToLower().Equals(XML_TAG_LDSCAN_LANGUAGE))
-                        {
-                            if (xmlReader.Read())
-                                PelroLixLanguage = xmlReader.Value;
-                        }
+                    switch (xmlReader.NodeType)
+                    {
+                        case XmlNodeType.Element:
+                            if (xmlReader.Name.ToLower().Equals(XML_TAG_HOST))
+                            {
+                                if (xmlReader.Read())
+                                    host = xmlReader.Value;
+                            }
+                            else if (xmlReader.Name.ToLower().Equals(XML_TAG_APIKEY))
+                            {
+                                if (xmlReader.Read())
+                                    apiKey = Crypt.DecryptString(xmlReader.Value, SOLVIVO_ENCRYPT_PASSWORD);
+                            }
+                            else if (xmlReader.Name.ToLower().Equals(XML_TAG_VERSION))
+                            {
+                                if (xmlReader.Read())
+                                    version = xmlReader.Value;
+                            }
+                            else if (xmlReader.Name.ToLower().Equals(XML_TAG_LANGUAGE))
+                            {
+                                if (xmlReader.Read())
+                                    language = xmlReader.Value;
+                            }
+                            else if (xmlReader.Name.ToLower().Equals(XML_TAG_ADD_METADATA))
+                            {
+                                if (xmlReader.Read())
+                                    addMetadata = Boolean.Parse(xmlReader.Value);
+                            }
+                            else if (xmlReader.Name.ToLower().Equals(XML_TAG_LDSCAN_LANGUAGE))
+                            {
+                                if (xmlReader.Read())
+                                    PelroLixLanguage = xmlReader.Value;
+                            }
 
-                        break;
+                            break;
 
-                    case XmlNodeType.EndElement:
-                        break;
+                        case XmlNodeType.EndElement:
+                            break;
 
-                    case XmlNodeType.Text:
-                        break;
+                        case XmlNodeType.Text:
+                            break;
+                    }
                 }
             }
-            xmlReader.Close();
+            finally
+            {
+                xmlReader.Close();
+            }
         }
 
         public void setAddMetadata(bool addMetadata)

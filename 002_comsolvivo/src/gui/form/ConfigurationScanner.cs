@@ -30,6 +30,7 @@ namespace com.solvivo.gui.form {
         private bool useAdf = false;
         private Scanner scanner;
         private string deviceId = "";
+        private bool interfaceChanged = false;
 
         /// <summary>
         ///     Constructor de la ventana de configuración de escaneo.
@@ -87,6 +88,8 @@ namespace com.solvivo.gui.form {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void button2_Click(object sender, EventArgs e) {
+            // Drops what the dialog changed in memory (the native UI choice) since the last save.
+            Properties.Settings.Default.Reload();
             Close();
         }
 
@@ -744,7 +747,7 @@ namespace com.solvivo.gui.form {
             if (radioButtonNativeUI.Checked) {
                 enableControls(false);
                 // This changes the in-memory settings at once. Only Save in the Accept handler
-                // writes it to disk.
+                // writes it to disk; Cancel reloads the saved value.
                 Properties.Settings.Default.useNativeUI = true;
             } else {
                 enableControls(true);
@@ -759,18 +762,25 @@ namespace com.solvivo.gui.form {
             // Device ids are specific to one interface, so switching interface clears the
             // selection. The resolution list then falls back to the default values. This runs on
             // Click rather than CheckedChanged, so setting Checked in readConfiguration does not
-            // wipe the device loaded from settings.
+            // wipe the device loaded from settings; a click on the interface already selected
+            // keeps it too.
+            if (!interfaceChanged) return;
+            interfaceChanged = false;
             labelDeviceName.Text = "";
             deviceId = "";
             comboBoxResolutionRefresh();
         }
 
         private void radioButtonWIA_CheckedChanged(object sender, EventArgs e) {
+            // WIA's state changes with every switch of interface, either way.
+            interfaceChanged = true;
         }
 
         private void radioButtonWIA_Click(object sender, EventArgs e) {
             // Same reset as the TWAIN button: an id from one interface is never kept under the
             // other.
+            if (!interfaceChanged) return;
+            interfaceChanged = false;
             labelDeviceName.Text = "";
             deviceId = "";
             comboBoxResolutionRefresh();
@@ -783,6 +793,7 @@ namespace com.solvivo.gui.form {
                 radioButtonTWAIN.Checked = true;
                 enableControls(false);
             }
+            interfaceChanged = false;
 
             // A device is restored only if a non-empty id was saved.
             if (!Properties.Settings.Default.deviceId.Equals("")) {
